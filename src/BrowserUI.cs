@@ -400,7 +400,7 @@ namespace TibcoMessageAdmin
                 {
                     TextMessage msg = (TextMessage)ae.Current;
 
-                    Message m = (Message)ae.Current;
+                    TIBCO.EMS.Message m = (TIBCO.EMS.Message)ae.Current;
                     CustMsg _custMsg = new CustMsg(msg);
 
                     listBox1.Items.Add(_custMsg);
@@ -659,9 +659,9 @@ namespace TibcoMessageAdmin
         {
             var noXmlToSend = false;
             var noTxtToSend = false;
-            // InnerXml is not null even on an empty document, so the text check below decides
-            // whether there is anything to send.
-            noXmlToSend = _xd.InnerXml == null ? true : false;
+            // InnerXml is empty on an empty document, so there is nothing to send when the text
+            // view is empty too.
+            noXmlToSend = string.IsNullOrEmpty(_xd.InnerXml) ? true : false;
             noTxtToSend = richTextBox1.Text.Trim().Length == 0 ? true : false;
             if (noXmlToSend && noTxtToSend)
             {

@@ -46,9 +46,12 @@ namespace TibcoMessageAdmin
             {
                 foreach (XmlAttribute attr in childNode.Attributes)
                 {
+                    // Only namespace declarations (xmlns and xmlns:p) are namespaces.
+                    if (attr.NamespaceURI != "http://www.w3.org/2000/xmlns/")
+                        continue;
                     nSpace ns = nSpaceList.FirstOrDefault(x => x.NameSpace == attr.Value);
                     // Acts when a value is not yet recorded, or is recorded under a different
-                    // prefix. Every attribute is treated this way, not just xmlns ones.
+                    // prefix.
                     if ((ns.NameSpace == null && !string.IsNullOrEmpty(attr.Value))
                         || (ns.NameSpace != null && ns.Prefix != attr.LocalName))
                     {
@@ -69,9 +72,9 @@ namespace TibcoMessageAdmin
                             else
                             {
                                 nSpace newNs = new nSpace();
-                                // A default declaration (xmlns) has the local name "xmlns", never
-                                // empty, so the random branch runs only for unusual attributes.
-                                if (string.IsNullOrEmpty(attr.LocalName))
+                                // A default declaration (xmlns) has no prefix, so it gets a
+                                // generated one.
+                                if (string.IsNullOrEmpty(attr.Prefix))
                                 {
                                     newNs.Prefix = GetNextPrefix();
                                 }

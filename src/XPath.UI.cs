@@ -60,11 +60,14 @@ namespace TibcoMessageAdmin
             string fText2 = fText.Substring(0, fText.IndexOf(">") + 1);
             string[] nodeArr = fText2.Split(":".ToCharArray());
             string nodeName = "";
-            if (nodeArr.Length > 0)
+            if (nodeArr.Length > 1)
             {
-                // Assumes a colon in the tag; an unprefixed name leaves one element and throws
-                // IndexOutOfRangeException.
                 nodeName = nodeArr[1].Replace(">", "");
+            }
+            else
+            {
+                // An unprefixed tag has no colon: its plain name.
+                nodeName = nodeArr[0].Replace("<", "").Replace(">", "");
             }
             // Matches by local name only, so the first namespace recorded on that element's name
             // wins.
@@ -73,7 +76,7 @@ namespace TibcoMessageAdmin
             {
                 nodeName = ns.Prefix + ":" + nodeName;
             }
-            else
+            else if (nodeArr.Length > 1)
             {
 
                 nodeName = nodeArr[0].Replace("<", "") + ":" + nodeName;
