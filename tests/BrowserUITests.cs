@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using TIBCO.EMS;
@@ -34,7 +35,16 @@ namespace TibcoMessageAdmin.Tests
         BrowserUI ui = new BrowserUI();
         List<string> windows = new List<string>();
 
-        public BrowserUITests() { ui.Show(); }
+        // Mono's file dialog can deadlock when accepted while it makes thumbnails of the images in
+        // its folder, so the main window's dialogs open in a folder of the tests' own.
+        static readonly string Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "TibcoMessageAdmin.Tests")).FullName;
+
+        public BrowserUITests()
+        {
+            foreach (FieldInfo field in typeof(BrowserUI).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => typeof(FileDialog).IsAssignableFrom(f.FieldType)))
+                ((FileDialog)field.GetValue(ui)).InitialDirectory = Folder;
+            ui.Show();
+        }
 
         public void Dispose() { ui.Close(); }
 
@@ -53,7 +63,7 @@ namespace TibcoMessageAdmin.Tests
             {
                 timer.Tick += (s, e) =>
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(known.Add).ToList())
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && known.Add(f)).ToList())
                         form.BeginInvoke((MethodInvoker)delegate
                         {
                             windows.Add(form.Text);
@@ -85,7 +95,7 @@ namespace TibcoMessageAdmin.Tests
 
         static string File(string extension, string content = null)
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension);
+            string path = Path.Combine(Folder, Guid.NewGuid().ToString("N") + extension);
             if (content != null)
                 System.IO.File.WriteAllText(path, content);
             return path;
