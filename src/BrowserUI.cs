@@ -497,6 +497,7 @@ namespace TibcoMessageAdmin
 
 
             saveFileDialog1.Filter = "XML File(*.xml)|*.xml|Text File(*.txt)|*.txt";
+            saveFileDialog1.FileName = "";
             saveFileDialog1.ShowDialog();
             try
             {
@@ -577,7 +578,9 @@ namespace TibcoMessageAdmin
                 // fails, the catch shows an error and _xd keeps its previous content.
                 if (xmlBrowser1.Visible && !string.IsNullOrEmpty(objFrmEdit.xml))
                 {
-                    _xd.LoadXml(objFrmEdit.xml);
+                    var xd = new XmlDocument();
+                    xd.LoadXml(objFrmEdit.xml);
+                    _xd = xd;
                     xmlBrowser1.XmlDocument = _xd;
                     xmlBrowser1.BringToFront();
                     xmlBrowser1.XmlText = objFrmEdit.xml;
@@ -707,6 +710,7 @@ namespace TibcoMessageAdmin
         private void button2_Click(object sender, EventArgs e)
         {
             openFileDialog1.DefaultExt = "*.*";
+            openFileDialog1.FileName = "";
             openFileDialog1.ShowDialog();
             string file = "";
             try
@@ -725,6 +729,7 @@ namespace TibcoMessageAdmin
                     {
                         xd.Load(file);
                         this._xd = xd;
+                        xmlBrowser1.XmlDocument = _xd;
                         xmlBrowser1.BringToFront();
                         xmlBrowser1.Navigate(file);
                     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security;
 
 namespace TibcoMessageAdmin
 {
@@ -19,11 +20,10 @@ namespace TibcoMessageAdmin
 
         public override string ToString()
         {
-            // Builds an XML fragment by plain string formatting with no escaping, so a value
-            // containing '<' or '&' yields malformed XML. The ID attribute is a fresh GUID on
-            // every call, so two renderings of the same queue never match; the stored ID property
-            // is ignored.
-            return string.Format("<QueueDetail ID='{0}'>{1}<Server>{2}</Server>{1}<Queue>{3}</Queue>{1}<User>{4}</User>{1}<Password>{5}</Password>{1}</QueueDetail>{1}", Guid.NewGuid().ToString("N"), Environment.NewLine, Server, QueueName, User, Password);
+            // Builds an XML fragment by string formatting, with each value escaped. The ID
+            // attribute is a fresh GUID on every call, so two renderings of the same queue never
+            // match; the stored ID property is ignored.
+            return string.Format("<QueueDetail ID='{0}'>{1}<Server>{2}</Server>{1}<Queue>{3}</Queue>{1}<User>{4}</User>{1}<Password>{5}</Password>{1}</QueueDetail>{1}", Guid.NewGuid().ToString("N"), Environment.NewLine, SecurityElement.Escape(Server), SecurityElement.Escape(QueueName), SecurityElement.Escape(User), SecurityElement.Escape(Password));
         }
 
 

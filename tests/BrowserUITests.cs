@@ -196,6 +196,7 @@ namespace TibcoMessageAdmin.Tests
             Get<ListBox>("listBox1").SelectedIndex = 0;
             Click("cmdSave", Choose(xmlFile));
             Get<ListBox>("listBox1").SelectedIndex = 1;
+            Click("cmdSave");
             Click("cmdSave", Choose(textFile));
             Assert.Equal(Order, SavedXml(xmlFile));
             Assert.Equal("plain text", System.IO.File.ReadAllText(textFile));
@@ -204,14 +205,20 @@ namespace TibcoMessageAdmin.Tests
         [Fact]
         public void LoadFromFileShowsXmlInTheXmlViewAndAnyOtherFileAsText()
         {
+            Send("load", "<shown/>");
+            List("load");
+            Get<ListBox>("listBox1").SelectedIndex = 0;
             Click("button2", Choose(File(".xml", Order)));
             Assert.True(XmlView.Visible && !TextView.Visible);
             string saved = File(".xml");
             Click("cmdSave", Choose(saved));
             Assert.Equal(Order, SavedXml(saved));
 
-            Click("button2", Choose(File(".txt", "not <xml")));
+            string text = File(".txt", "not <xml");
+            Click("button2", Choose(text));
             Assert.True(TextView.Visible && !XmlView.Visible);
+            System.IO.File.WriteAllText(text, "changed");
+            Click("button2");
             Assert.Equal("not <xml", TextView.Text);
         }
 
@@ -222,13 +229,12 @@ namespace TibcoMessageAdmin.Tests
             Click("cmdEdit");
             Edit(xml => xml.Replace("7", "8"));
             Assert.Contains("<id>8</id>", XmlView.Text);
-            string saved = File(".xml");
-            Click("cmdSave", Choose(saved));
-            Assert.Equal("<order><id>8</id></order>", SavedXml(saved));
-
             Click("cmdEdit");
             Edit(xml => "<order>");
             Assert.Equal("Error", windows.Last());
+            string saved = File(".xml");
+            Click("cmdSave", Choose(saved));
+            Assert.Equal("<order><id>8</id></order>", SavedXml(saved));
 
             Click("button2", Choose(File(".txt", "plain text")));
             Click("cmdEdit");

@@ -32,12 +32,10 @@ namespace XmlRender
 
         public XslTransformType XmlDocumentTransformType { get; set; }
 
-        // Loads the file as the document that this view holds and shows.
+        // Shows the file; the document that this view holds is left as it is.
         public void Navigate(string path)
         {
-            System.Xml.XmlDocument document = new System.Xml.XmlDocument();
-            document.Load(path);
-            XmlDocument = document;
+            Text = XDocument.Load(path).ToString();
         }
     }
 }
