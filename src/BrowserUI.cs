@@ -400,7 +400,6 @@ namespace TibcoMessageAdmin
                 {
                     TextMessage msg = (TextMessage)ae.Current;
 
-                    TIBCO.EMS.Message m = (TIBCO.EMS.Message)ae.Current;
                     CustMsg _custMsg = new CustMsg(msg);
 
                     listBox1.Items.Add(_custMsg);
@@ -549,7 +548,7 @@ namespace TibcoMessageAdmin
 
                    
                     var x = System.Xml.Linq.XDocument.Parse(_xd.OuterXml);
-                    _frmEdit.xml = x.ToString(System.Xml.Linq.SaveOptions.None); ;
+                    _frmEdit.xml = x.ToString(System.Xml.Linq.SaveOptions.None);
                     x = null;
                 }
                 else
@@ -587,7 +586,7 @@ namespace TibcoMessageAdmin
                 }
                 else
                 {
-                    richTextBox1.Text = (string)objFrmEdit.xml;
+                    richTextBox1.Text = objFrmEdit.xml;
                 }
             }
             catch (Exception ex)

@@ -17,8 +17,6 @@ namespace TibcoMessageAdmin
         private void xmlTreeView_NodeMouseClick_1(object sender, TreeNodeMouseClickEventArgs e)
         {
             string xpath = string.Empty;
-            int level = 0;
-            int lvl = 0;
 
             TreeNode treeNode = e.Node;
 
