@@ -356,7 +356,7 @@ namespace TibcoMessageAdmin
             this.Name = "BrowserUI";
             this.StartPosition = FormStartPosition.WindowsDefaultBounds;
             this.Text = "Tibco Message viewer";
-            this.Load += new EventHandler(this.Form1_Load);
+            this.Load += new EventHandler(this.BrowserUI_Load);
             this.Resize += new EventHandler(this.BrowserUI_Resize);
             this.statusStrip1.ResumeLayout(false);
             this.statusStrip1.PerformLayout();
@@ -365,7 +365,7 @@ namespace TibcoMessageAdmin
             this.PerformLayout();
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void BrowserUI_Load(object sender, EventArgs e)
         {
             // Fills the stored-queue combo box and queueList together, so the two stay in step for
             // the ID lookup on selection.
@@ -866,7 +866,7 @@ namespace TibcoMessageAdmin
             // The cast assumes each combo item is a QueueDetail. The matching Queue entry from the
             // loaded list then fills in all four connection fields, including the password.
             string currentID = ((QueueDetail)cboStoredQueues.SelectedItem).ID;
-            var result = queueList.Find(xPath => xPath.ID == currentID);
+            var result = queueList.Find(queue => queue.ID == currentID);
             if (result!=null)
             {
                 this.txtServer.Text = result.Server;
