@@ -52,11 +52,11 @@ namespace TibcoMessageAdmin
 
         }
 
-        private string GetXmlTag(string fText)
+        private string GetXmlTag(string nodeText)
         {
             // Keeps text through the first '>', so "<p:a>x</p:a>" becomes "<p:a>".
-            string fText2 = fText.Substring(0, fText.IndexOf(">") + 1);
-            string[] nodeArr = fText2.Split(":".ToCharArray());
+            string startTag = nodeText.Substring(0, nodeText.IndexOf(">") + 1);
+            string[] nodeArr = startTag.Split(":".ToCharArray());
             string nodeName = "";
             if (nodeArr.Length > 1)
             {

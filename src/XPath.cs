@@ -16,11 +16,11 @@ namespace TibcoMessageAdmin
         /// </summary>
         public static string GetLetter()
         {
-            int num = _random.Next(0, 26); // Zero to 25
-            int num2 = _random.Next(0, 26); // Zero to 25
-            char c = (char)('a' + num);
-            char c2 = (char)('a' + num2);
-            return c.ToString() + c2.ToString();
+            int firstIndex = _random.Next(0, 26); // Zero to 25
+            int secondIndex = _random.Next(0, 26); // Zero to 25
+            char firstLetter = (char)('a' + firstIndex);
+            char secondLetter = (char)('a' + secondIndex);
+            return firstLetter.ToString() + secondLetter.ToString();
         }
         /// <summary>
         /// Shared across all forms; Random is not thread-safe, so calls must stay on the UI thread.
